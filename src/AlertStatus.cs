@@ -1,0 +1,12 @@
+using Verse;
+
+namespace ConditionRed
+{
+    public enum AlertStatus
+    {
+        unknown,
+        green,
+        yellow,
+        red
+    }
+}
