@@ -57,9 +57,7 @@ namespace ConditionRed
 
         private void LinkToThreatSensor()
         {
-            IEnumerable<ThreatSensor> threatSensors = new List<ThreatSensor>();
-
-            threatSensors = Find.ListerBuildings.AllBuildingsColonistOfClass<ThreatSensor>();
+            IEnumerable<ThreatSensor> threatSensors = Find.ListerBuildings.AllBuildingsColonistOfClass<ThreatSensor>();
 
             if (threatSensors.Count() > 0)
                 threatSensor = threatSensors.First();

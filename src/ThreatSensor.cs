@@ -81,8 +81,7 @@ namespace ConditionRed
 
         private void UnlinkConnectedLamps()
         {
-            IEnumerable<AlertLamp> alertLamps = new List<AlertLamp>();
-            alertLamps = Find.ListerBuildings.AllBuildingsColonistOfClass<AlertLamp>();
+            IEnumerable<AlertLamp> alertLamps = Find.ListerBuildings.AllBuildingsColonistOfClass<AlertLamp>();
 
             foreach (AlertLamp a in alertLamps)
             {
